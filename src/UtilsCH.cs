@@ -10,7 +10,7 @@ public partial class RMScript : RandomMap
     static readonly string[] m_MilitaryParts = { "Inf", "Cav", "Arc", "Sie", "Shp" };
 
     List<string> UtilsCH_GetAllMilitaryUnits(int playerID) {
-        return GetPlayerUnitTypes(playerID).Where(strUnit => strUnit.Split('_').Length > 1 && m_MilitaryParts.Contains(strUnit.Split('_')[1])).ToList();
+        return GetPlayerUnitTypes(playerID).Where(strUnit => m_MilitaryParts.Contains(strUnit.Split('_').ElementAtOrDefault(1))).ToList();
     }
 
     /// <summary>

@@ -27,20 +27,17 @@ public class Class
 
 public class Area { }
 
-public class Constraint
-{
-    public string mName;
-    public Constraint(string strName) { mName = strName; }
-}
+// Constraints and placement distances are taken and not honoured: the stand-in places at the spot asked.
+public class Constraint { }
 
 public class ClassDistanceConstraint : Constraint
 {
-    public ClassDistanceConstraint(string strName, Class cClass, float nDistance) : base(strName) { }
+    public ClassDistanceConstraint(string strName, Class cClass, float nDistance) { }
 }
 
 public class EdgeDistanceConstraint : Constraint
 {
-    public EdgeDistanceConstraint(string strName, Area area, float nDistance) : base(strName) { }
+    public EdgeDistanceConstraint(string strName, Area area, float nDistance) { }
 }
 
 public class PlacedUnit
@@ -79,10 +76,7 @@ public class ObjectDef
     public string mName;
     List<KeyValuePair<string, int>> m_Items = new List<KeyValuePair<string, int>>();
     List<Class> m_Classes = new List<Class>();
-    List<Constraint> m_Constraints = new List<Constraint>();
     List<PlacedUnit> m_Placed = new List<PlacedUnit>();
-    float m_MinDistance;
-    float m_MaxDistance;
 
     public ObjectDef(string strName) {
         mName = strName;
@@ -94,9 +88,9 @@ public class ObjectDef
     }
 
     public void AddToClass(Class cClass) { m_Classes.Add(cClass); }
-    public void AddConstraint(Constraint constraint) { m_Constraints.Add(constraint); }
-    public void SetMinDistance(float nDistance) { m_MinDistance = nDistance; }
-    public void SetMaxDistance(float nDistance) { m_MaxDistance = nDistance; }
+    public void AddConstraint(Constraint constraint) { }
+    public void SetMinDistance(float nDistance) { }
+    public void SetMaxDistance(float nDistance) { }
 
     public void PlaceAtLoc(int playerID, float xFraction, float zFraction, int nCount = 1) {
         for (int n = 0; n < nCount; n++) {
@@ -142,7 +136,6 @@ public abstract class RandomMap
     static Dictionary<int, List<string>> m_PlayerUnitTypes = new Dictionary<int, List<string>>();
     static List<string[]> m_ExternalObjects = new List<string[]>();
     static int m_CurrentTrigger = -1;
-    static int m_NextUnitID = 0;
     static int m_NextObjectDefID = 0;
     static Random m_Random = new Random();
 
@@ -161,7 +154,6 @@ public abstract class RandomMap
         m_PlayerUnitTypes.Clear();
         m_ExternalObjects.Clear();
         m_CurrentTrigger = -1;
-        m_NextUnitID = 0;
         m_NextObjectDefID = 0;
     }
 
@@ -215,11 +207,11 @@ public abstract class RandomMap
     }
 
     public static bool IsPlayerHuman(int playerID) {
-        return m_PlayerHuman.ContainsKey(playerID) && m_PlayerHuman[playerID];
+        return m_PlayerHuman.GetValueOrDefault(playerID);
     }
 
     public static List<string> GetPlayerUnitTypes(int playerID) {
-        return m_PlayerUnitTypes.ContainsKey(playerID) ? new List<string>(m_PlayerUnitTypes[playerID]) : new List<string>();
+        return new List<string>(m_PlayerUnitTypes.GetValueOrDefault(playerID, new List<string>()));
     }
 
     public static float XMetersToFraction(float nMeters) { return nMeters / m_SizeX; }
@@ -236,7 +228,7 @@ public abstract class RandomMap
     public static int NextObjectDefID() { return m_NextObjectDefID++; }
 
     public static PlacedUnit PlaceUnit(int playerID, string strUnitType, float x, float z, int nObjectDefID) {
-        PlacedUnit unit = new PlacedUnit { mID = m_NextUnitID++, mPlayer = playerID, mType = strUnitType, mX = x, mZ = z, mObjectDefID = nObjectDefID };
+        PlacedUnit unit = new PlacedUnit { mID = Units.Count, mPlayer = playerID, mType = strUnitType, mX = x, mZ = z, mObjectDefID = nObjectDefID };
         Units.Add(unit);
         return unit;
     }
