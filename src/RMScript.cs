@@ -429,6 +429,8 @@ public partial class RMScript : RandomMap
         string bSetAttackMove = "true";
         string campTrigger;
         int moveTrigger = -1;
+        // Set when bForceArmy is set; the move trigger below then chains into the loop trigger.
+        int moveLoopTrigger = -1;
         int spawnTrigger = -1;
         // -1 means no predefined army was given, so a new deploy army is created.
         int deployArmyID = nPredefinedArmyID;
@@ -485,7 +487,7 @@ public partial class RMScript : RandomMap
             // force army to attack, this also catches when the user sets to false but still wants to ensure a target... this ignores user wish and forces attack-move
             if (bForceArmy) {
                 // create control trigger and set to run after 19 seconds
-                CreateTrigger(debugPrefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
+                moveLoopTrigger = CreateTrigger(debugPrefix + m_CurrentCampIndex + "_TRIGGER_LOOP", false, false, true);
                 TriggerCondition_Timer(19);
                 // Update army. Send the new spawn units to go to the waypoint!
                 TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
@@ -494,7 +496,7 @@ public partial class RMScript : RandomMap
             // CREATE NEW TRIGGER FOR USER MOVE TO TARGET instead of reusing the same one with condition updates.
             moveTrigger = CreateTrigger(debugPrefix + m_CurrentCampIndex + "_TRIGGER_MOVE", false, false);
             // Update army. Send the new spawned units to go to the waypoint!
-            TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true");
+            TriggerEffect_ArmyMove(playerID, deployArmyID, strTargetLoc, "true", moveLoopTrigger);
         }
 
         // Create and add spawn trigger to class
