@@ -526,7 +526,7 @@ public partial class RMScript : RandomMap
         }
 
         // Check max pop
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 
         //stops units from making in completed camps on resign
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
@@ -673,7 +673,7 @@ public partial class RMScript : RandomMap
         }
 
         // Check max pop
-        TriggerCondition_PlayerPopulation(playerID, "<", 180);
+        TriggerCondition_PlayerPopulation(playerID, "<", m_MaxPopAllowed);
 
         TriggerCondition_QuestVarCheck("ATTACK_COMPLETE", "==", 0);
 
