@@ -80,8 +80,7 @@ public partial class RMScript : RandomMap
         SetStatusText("", 0.01f);
 
         // Get script inputs
-        String scenFilename;
-        scenFilename = VariableGet("scenarioFile", "");
+        string scenFilename = VariableGet("scenarioFile", "");
         // Without a scenario file nothing can be built, so setup stops here and reports the
         // failure.
         if (string.IsNullOrEmpty(scenFilename)) {
@@ -128,8 +127,8 @@ public partial class RMScript : RandomMap
 
         // The two docks share a unit type and a target but spawn every 120 and 150 seconds, so
         // their waves are staggered.
-        UtilsCA_MakeCampAtLoc(5, null, "No_Shp_Longship", 0, 120, @PlayerAntipode, cSpawnerClass, XLoc(404), ZLoc(253), "P5_NAVAL_DOCK1_ISDEAD", 2);
-        UtilsCA_MakeCampAtLoc(5, null, "No_Shp_Longship", 0, 150, @PlayerAntipode, cSpawnerClass, XLoc(411), ZLoc(246), "P5_NAVAL_DOCK2_ISDEAD", 2);
+        UtilsCA_MakeCampAtLoc(5, null, "No_Shp_Longship", 0, 120, PlayerAntipode, cSpawnerClass, XLoc(404), ZLoc(253), "P5_NAVAL_DOCK1_ISDEAD", 2);
+        UtilsCA_MakeCampAtLoc(5, null, "No_Shp_Longship", 0, 150, PlayerAntipode, cSpawnerClass, XLoc(411), ZLoc(246), "P5_NAVAL_DOCK2_ISDEAD", 2);
 
         // Players 2 and 4 cannot build guard towers.
         UtilsCH_ForbidUnitTypeBySuffix(2,"Bldg_GuardTower");
