@@ -135,9 +135,9 @@ public partial class RMScript : RandomMap
         UtilsCH_ForbidUnitTypeBySuffix(4,"Bldg_GuardTower");
 
         //handle supressed game settings 
-        int GetResPackageSize = 0;
+        int ResPackageSize = 0;
         // The wood ticker below pays out on this interval, in seconds.
-        int GetResFreq = 5;
+        int ResFreq = 5;
 
         // The mode flags default to false, so a game with none of them set falls through to the
         // normal package.
@@ -198,20 +198,20 @@ public partial class RMScript : RandomMap
         // match sets the package size. Legendary also buffs the nuggets and players 2, 4, 5 and 6.
         if (IsREPEAT)
         {
-            GetResPackageSize = 2000;
+            ResPackageSize = 2000;
             //name Cortez to Cortez-Zoquipan
             CreateTrigger("_EnemyRename", true, true);
                 TriggerEffect_ArmyChangeName(6, CortezArmyP6, 67969);
         }
         else if (IsELITE)
         {
-            GetResPackageSize = 2500;
+            ResPackageSize = 2500;
             //name Cortez
             CreateTrigger("_EnemyRename", true, true);
                 TriggerEffect_ArmyChangeName(6, CortezArmyP6, 67969);
         }
         else if (IsLEGENDARY) {
-            GetResPackageSize = 3000;
+            ResPackageSize = 3000;
             makeNuggetsLegendary();
             UtilsCT_makePlayerLegendary(2);
             UtilsCT_makePlayerLegendary(4);
@@ -220,21 +220,21 @@ public partial class RMScript : RandomMap
         }
         else
         {
-            GetResPackageSize = 1000;
+            ResPackageSize = 1000;
         }
 
         //handle the Natives rewards choices
         CreateTrigger("EVENT_P4_GRANT_RES", true, false, false, 2, false, false);
             TriggerCondition_QuestVarCheck("P2_EVENT_NAVAL_ENABLE", "==", 1);
-            TriggerEffect_GrantResources(4, "food", GetResPackageSize);
-            TriggerEffect_GrantResources(4, "gold", GetResPackageSize);
-            TriggerEffect_GrantResources(4, "stone", GetResPackageSize);
-            TriggerEffect_GrantResources(4, "wood", GetResPackageSize);
+            TriggerEffect_GrantResources(4, "food", ResPackageSize);
+            TriggerEffect_GrantResources(4, "gold", ResPackageSize);
+            TriggerEffect_GrantResources(4, "stone", ResPackageSize);
+            TriggerEffect_GrantResources(4, "wood", ResPackageSize);
 
         // A looping trigger: once the naval event is set, player 4 gains 100 wood every 5 seconds.
         CreateTrigger("P4_WOOD_TICKER", true, false, true, 2, false, false);
             TriggerCondition_QuestVarCheck("P2_EVENT_NAVAL_ENABLE", "==", 1);
-            TriggerCondition_Timer(GetResFreq);
+            TriggerCondition_Timer(ResFreq);
                 TriggerEffect_GrantResources(4, "wood", 100);
 
         //start the Transport Finale, passing game option info
